@@ -15,7 +15,7 @@ namespace Kernel
         public System.Collections.ArrayList GetAllFileName(Aes aes)
         {
             // A null aes throws NullReferenceException before dal is reached.
-            return dal.GetAllFileName(aes.directoryName);
+            return dal.GetAllFileName(aes.filePath);
         }
     }
 }

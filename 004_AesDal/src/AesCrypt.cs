@@ -16,7 +16,7 @@ namespace AesDal
             FileStream fileCryptNew = null;
             BufferedStream bufCryptOld = null;
             BufferedStream bufCryptNew = null;
-            string filepath =null;
+            string filepath = cmdFilePath;
 
 
             try
@@ -103,7 +103,7 @@ namespace AesDal
             FileStream fileCryptNew = null;
             BufferedStream bufCryptOld = null;
             BufferedStream bufCryptNew = null;
-            string filepath = null;
+            string filepath = cmdFilePath;
 
 
             try
