@@ -62,7 +62,7 @@ namespace AesDal
                     bufCryptNew.Close();
                     fileCryptOld.Close();
                     fileCryptNew.Close();
-                    EAesDal.EDcryptFileNum += 1;
+                    System.Threading.Interlocked.Increment(ref EAesDal.EDcryptFileNum);
                     if (delSourseFile)
                     {
                         File.Delete(filepath);
@@ -71,8 +71,8 @@ namespace AesDal
                 }
                 else
                 {
-                    EAesDal.EDcryptFileNum += 1;
-                    EAesDal.errorlist.Add(filepath);
+                    System.Threading.Interlocked.Increment(ref EAesDal.EDcryptFileNum);
+                    lock (EAesDal.errorlist) EAesDal.errorlist.Add(filepath);
                     return 0;
                 }
 
@@ -89,8 +89,12 @@ namespace AesDal
                     fileCryptOld.Close();
                     fileCryptNew.Close();
                 }
-                EAesDal.EDcryptFileNum += 1;
-                EAesDal.errorlist.Add(filepath);
+                else if (fileCryptOld != null)
+                {
+                    fileCryptOld.Close();
+                }
+                System.Threading.Interlocked.Increment(ref EAesDal.EDcryptFileNum);
+                lock (EAesDal.errorlist) EAesDal.errorlist.Add(filepath);
                 return 0;
 
             }
@@ -116,7 +120,8 @@ namespace AesDal
                     fileCryptOld = new FileStream(filepath, FileMode.Open);
                     //解密后的文件名
                     string basefilepath = filepath.Remove(filepath.IndexOf("(已加密)"), 5);
-                    fileCryptNew = new FileStream(basefilepath, FileMode.Create);
+                    //先写入临时文件，解密成功后再替换，密码错误时不会清空已有的同名文件
+                    fileCryptNew = new FileStream(basefilepath + ".tmp", FileMode.Create);
                     //缓存资源
                     bufCryptOld = new BufferedStream(fileCryptOld);
                     //缓存资源
@@ -152,7 +157,8 @@ namespace AesDal
                     bufCryptNew.Close();
                     fileCryptOld.Close();
                     fileCryptNew.Close();
-                    EAesDal.EDcryptFileNum += 1;
+                    File.Move(basefilepath + ".tmp", basefilepath, true);
+                    System.Threading.Interlocked.Increment(ref EAesDal.EDcryptFileNum);
                     if (delSourseFile)
                     {
                         File.Delete(filepath);
@@ -161,8 +167,8 @@ namespace AesDal
                 }
                 else
                 {
-                    EAesDal.EDcryptFileNum += 1;
-                    EAesDal.errorlist.Add(filepath);
+                    System.Threading.Interlocked.Increment(ref EAesDal.EDcryptFileNum);
+                    lock (EAesDal.errorlist) EAesDal.errorlist.Add(filepath);
                     return 0;
                 }
 
@@ -178,8 +184,16 @@ namespace AesDal
                     fileCryptOld.Close();
                     fileCryptNew.Close();
                 }
-                EAesDal.EDcryptFileNum += 1;
-                EAesDal.errorlist.Add(filepath);
+                else if (fileCryptOld != null)
+                {
+                    fileCryptOld.Close();
+                }
+                if (fileCryptNew != null)
+                {
+                    File.Delete(fileCryptNew.Name);
+                }
+                System.Threading.Interlocked.Increment(ref EAesDal.EDcryptFileNum);
+                lock (EAesDal.errorlist) EAesDal.errorlist.Add(filepath);
                 return 0;
 
             }

@@ -74,6 +74,7 @@ namespace AesDal
             f = fileinfo as Fileinfo;
             if (AesCrypt.execEncrypt(f.filepath, f.pwd, f.delYorN) == 0)
                 resultfinal = 0;
+            pending.Signal();
         }
         private void DoDecrypts(object fileinfo)
         {
@@ -83,12 +84,15 @@ namespace AesDal
             {
                 resultfinal = 0;
             }
+            pending.Signal();
            
            
         }
 
         public static int resultfinal;
         public static List<string> errorlist = new List<string>();
+        //批量任务中尚未完成的文件数，全部完成后才返回结果
+        private System.Threading.CountdownEvent pending;
 
         public int EncryptFiles(string[] filesName, string pwdStr, int count, bool delSourseFile)
         {
@@ -98,6 +102,7 @@ namespace AesDal
             EAesDal.errorlist.Clear();
             System.Threading.ThreadPool.SetMinThreads(2, 2);
             System.Threading.ThreadPool.SetMaxThreads(4, 4);
+            pending = new System.Threading.CountdownEvent(1);
 
             for (int i = 0; i < count; i++)
             {
@@ -109,17 +114,20 @@ namespace AesDal
                 bool a = fi.filepath.Contains("已加密");
                 if (!a)
                 {
+                    pending.AddCount();
                     System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(DoEncrypts), fi);
                 }
                 else
                 {
                     
-                    EDcryptFileNum += 1;
-                    EAesDal.errorlist.Add(fi.filepath);
+                    System.Threading.Interlocked.Increment(ref EDcryptFileNum);
+                    lock (EAesDal.errorlist) EAesDal.errorlist.Add(fi.filepath);
                     resultfinal = 0;
                 }
                 
             }
+            pending.Signal();
+            pending.Wait();
             return resultfinal;
         }
         public int DecryptFiles(string[] filesName, string pwdStr, int count,bool delSourseFile)
@@ -131,6 +139,7 @@ namespace AesDal
             EAesDal.errorlist.Clear();
             System.Threading.ThreadPool.SetMinThreads(2, 2);
             System.Threading.ThreadPool.SetMaxThreads(4, 4);
+            pending = new System.Threading.CountdownEvent(1);
             for (int i = 0; i < count; i++)
             {
                
@@ -141,17 +150,20 @@ namespace AesDal
                 bool a = fi.filepath.Contains("已加密");
                 if (a)
                 {
+                    pending.AddCount();
                     System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(DoDecrypts), fi);
                 }
                 else
                 {
                     
-                    EDcryptFileNum += 1;
+                    System.Threading.Interlocked.Increment(ref EDcryptFileNum);
                     resultfinal = 0;
-                    EAesDal.errorlist.Add(fi.filepath);
+                    lock (EAesDal.errorlist) EAesDal.errorlist.Add(fi.filepath);
                 }
             
             }
+            pending.Signal();
+            pending.Wait();
             return resultfinal;
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 
 namespace Security
 {
@@ -42,22 +41,16 @@ namespace Security
                     Kernel.AES kernel = new Kernel.AES();
                     if (args[0] == "encrypt-all")
                     {
-                        kernel.Encrypts(aes);
+                        result = kernel.Encrypts(aes);
                     }
                     else
                     {
-                        kernel.Decrypts(aes);
-                    }
-                    // The files are handled on the thread pool, whose threads don't keep the process alive.
-                    while (AesDal.EAesDal.EDcryptFileNum < aes.filecount)
-                    {
-                        Thread.Sleep(100);
+                        result = kernel.Decrypts(aes);
                     }
                     foreach (string file in AesDal.EAesDal.errorlist)
                     {
                         Console.WriteLine(file);
                     }
-                    result = AesDal.EAesDal.resultfinal == 1;
                     break;
                 default:
                     Console.WriteLine(Usage);

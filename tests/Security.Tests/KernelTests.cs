@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
 using Xunit;
 
 namespace Security.Tests
@@ -41,21 +40,10 @@ namespace Security.Tests
 
         Model.Aes Folder(string pwd)
         {
-            // The batch keeps its sources: a source is deleted only after the batch counts it done.
             Model.Aes aes = Settings(dir, pwd, false);
             aes.filesName = (string[])new Kernel.FileAccess().GetAllFileName(aes).ToArray(typeof(string));
             aes.filecount = aes.filesName.Length;
             return aes;
-        }
-
-        static void WaitForBatch(int count)
-        {
-            DateTime deadline = DateTime.Now.AddSeconds(60);
-            while (AesDal.EAesDal.EDcryptFileNum < count)
-            {
-                Assert.True(DateTime.Now < deadline, "the batch did not finish");
-                Thread.Sleep(20);
-            }
         }
 
         [Fact]
@@ -105,9 +93,7 @@ namespace Security.Tests
             Write("sub/deeper/big.bin", 600000);
 
             Assert.True(kernel.Encrypts(Folder("secret")));
-            WaitForBatch(2);
 
-            Assert.Equal(1, AesDal.EAesDal.resultfinal);
             Assert.True(File.Exists(Path.Combine(dir, "a(已加密).txt")));
             Assert.True(File.Exists(Path.Combine(dir, "sub", "deeper", "big(已加密).bin")));
         }
@@ -121,9 +107,7 @@ namespace Security.Tests
             Assert.True(kernel.Encrypt(Settings(big, "secret", true)));
 
             Assert.True(kernel.Decrypts(Folder("secret")));
-            WaitForBatch(2);
 
-            Assert.Equal(1, AesDal.EAesDal.resultfinal);
             Assert.Equal(smallBytes, File.ReadAllBytes(small));
             Assert.Equal(bigBytes, File.ReadAllBytes(big));
         }
@@ -160,12 +144,21 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void WrongPasswordFailsDecrypt()
+        public void WrongPasswordFailsAloneAndInBatchAndKeepsPlainFile()
         {
-            string source = Write("a.txt", 1000);
-            Assert.True(kernel.Encrypt(Settings(source, "secret", true)));
+            string source = Write("a.txt", 1000), encrypted = Path.Combine(dir, "a(已加密).txt");
+            byte[] original = File.ReadAllBytes(source);
+            Assert.True(kernel.Encrypt(Settings(source, "secret", false)));
 
-            Assert.False(kernel.Decrypt(Settings(Path.Combine(dir, "a(已加密).txt"), "wrong", false)));
+            Assert.False(kernel.Decrypt(Settings(encrypted, "wrong", false)));
+            Assert.Equal(original, File.ReadAllBytes(source));
+
+            Model.Aes batch = Settings(dir, "wrong", false);
+            batch.filesName = new[] { encrypted };
+            batch.filecount = 1;
+            Assert.False(kernel.Decrypts(batch));
+            Assert.Equal(new[] { encrypted }, AesDal.EAesDal.errorlist);
+            Assert.Equal(2, Directory.GetFiles(dir).Length);
         }
     }
 }
