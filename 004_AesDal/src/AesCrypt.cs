@@ -157,7 +157,7 @@ namespace AesDal
                     bufCryptNew.Close();
                     fileCryptOld.Close();
                     fileCryptNew.Close();
-                    File.Move(basefilepath + ".tmp", basefilepath, true);
+                    File.Move(fileCryptNew.Name, basefilepath, true);
                     System.Threading.Interlocked.Increment(ref EAesDal.EDcryptFileNum);
                     if (delSourseFile)
                     {
