@@ -23,7 +23,6 @@ namespace AesDal
             {
                 if (cmdFilePath != "" && cmdPwd != "")
                 {
-                    filepath = cmdFilePath;
                     //要加密的文件名
                     string basefilepath = filepath.Substring(0, filepath.LastIndexOf("."));
                     string type = filepath.Remove(0, filepath.LastIndexOf("."));
@@ -115,7 +114,6 @@ namespace AesDal
                 if (cmdFilePath != "" && cmdPwd != "")
                 {
 
-                    filepath = cmdFilePath;
                     //要解密的文件名
                     fileCryptOld = new FileStream(filepath, FileMode.Open);
                     //解密后的文件名

@@ -11,11 +11,9 @@ namespace AesDal
 
         public int EncryptFile(string filePathStr, string pwdStr, bool delSourseFile)
         {
-            string f = filePathStr;
-            string p = pwdStr;
-            if (!f.Contains("已加密"))
+            if (!filePathStr.Contains("已加密"))
             {
-                return AesCrypt.execEncrypt(f, p, delSourseFile);
+                return AesCrypt.execEncrypt(filePathStr, pwdStr, delSourseFile);
             }
             else
             {
@@ -31,11 +29,9 @@ namespace AesDal
         {
                 
             
-            string f = filePathStr;
-            string p = pwdStr;
-            if (f.Contains("已加密"))
+            if (filePathStr.Contains("已加密"))
             {
-                return AesCrypt.execDecrypt(f, p, delSourseFile);
+                return AesCrypt.execDecrypt(filePathStr, pwdStr, delSourseFile);
             }
             else
             {
@@ -70,16 +66,14 @@ namespace AesDal
         }
         private void DoEncrypts(object fileinfo)
         {
-            EAesDal.Fileinfo f = new EAesDal.Fileinfo();
-            f = fileinfo as Fileinfo;
+            EAesDal.Fileinfo f = fileinfo as Fileinfo;
             if (AesCrypt.execEncrypt(f.filepath, f.pwd, f.delYorN) == 0)
                 resultfinal = 0;
             pending.Signal();
         }
         private void DoDecrypts(object fileinfo)
         {
-            EAesDal.Fileinfo f = new EAesDal.Fileinfo();
-            f = fileinfo as Fileinfo;
+            EAesDal.Fileinfo f = fileinfo as Fileinfo;
             if (AesCrypt.execDecrypt(f.filepath,f.pwd,f.delYorN)==0)
             {
                 resultfinal = 0;
@@ -108,11 +102,10 @@ namespace AesDal
             {
                 
                 EAesDal.Fileinfo fi = new EAesDal.Fileinfo();
-                fi.filepath = filesName[i].ToString();
+                fi.filepath = filesName[i];
                 fi.pwd = pwdStr;
                 fi.delYorN = delSourseFile;
-                bool a = fi.filepath.Contains("已加密");
-                if (!a)
+                if (!fi.filepath.Contains("已加密"))
                 {
                     pending.AddCount();
                     System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(DoEncrypts), fi);
@@ -144,11 +137,10 @@ namespace AesDal
             {
                
                 EAesDal.Fileinfo fi = new EAesDal.Fileinfo();
-                fi.filepath = filesName[i].ToString();
+                fi.filepath = filesName[i];
                 fi.pwd = pwdStr;
                 fi.delYorN = delSourseFile;
-                bool a = fi.filepath.Contains("已加密");
-                if (a)
+                if (fi.filepath.Contains("已加密"))
                 {
                     pending.AddCount();
                     System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(DoDecrypts), fi);

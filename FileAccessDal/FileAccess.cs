@@ -58,9 +58,8 @@ namespace FileAccessDal
             // The root goes first, so its own files lead the result.
             dirs.Add(rootPath);
             GetDirs(rootPath);
-            object[] lst = dirs.ToArray();
             System.Collections.ArrayList fileNames = new System.Collections.ArrayList();
-            foreach (var item in lst)
+            foreach (var item in dirs)
             {
                 fileNames.AddRange(GetFileName(item.ToString()));
             }
